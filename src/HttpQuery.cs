@@ -1,0 +1,35 @@
+using System;
+using UnityEngine;
+
+public class HttpQuery : SingletonMonoBehaviour<HttpQuery> {
+
+	public string registerName(string name) {
+		name = WWW.EscapeURL(name);
+		string sha256 = MakeGUID.MakeSha256(DataManager.saveData.Guid);
+		string auth = MakeGUID.MakeSha256(sha256 + "0" + "Auth");
+		return "?gameid="+Setting.GameID+"&operation=name&name="+name+"&sha256="+sha256+"&score=0&auth="+auth;
+	}
+
+	public string sendScore(string name, string score) {
+		name = WWW.EscapeURL(name);
+		string sha256 = MakeGUID.MakeSha256(DataManager.saveData.Guid);
+		string auth = MakeGUID.MakeSha256(sha256 + score + "Auth");
+		return "?gameid="+Setting.GameID+"&operation=score&name="+name+"&sha256="+sha256+"&score="+score.ToString()+"&auth="+auth;
+	}
+
+	public string getRanking() {
+		return "?operation=ranking&gameid="+Setting.GameID;
+	}
+	public string promosionUrl(string promotionUrlBase) {
+		string lang = Root.Ins.Language == SystemLanguage.Japanese ? "jp" : "en";
+		string promotionUrl = string.Empty;
+		if (Application.platform == RuntimePlatform.IPhonePlayer) {
+			promotionUrl = promotionUrlBase = promotionUrlBase + "PlatForm=ios&GameID="+"002&Lang="+lang;
+		} else if (Application.platform == RuntimePlatform.Android) {
+			promotionUrl = promotionUrlBase = promotionUrlBase + "PlatForm=android&GameID="+"002&Lang="+lang;
+		} else {
+			promotionUrl = promotionUrlBase = promotionUrlBase + "PlatForm=android&GameID="+"002&Lang="+lang;
+		}
+		return promotionUrl;
+	}
+}
