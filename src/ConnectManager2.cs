@@ -14,8 +14,8 @@ public class ConnectManager2 : SingletonMonoBehaviour<ConnectManager2> {
 	public static string Error = "Error";
 	public static string Maintenance = "Maintenance";
 
-	public string ServerAdress { get; set; }
-	public string PromotionAdress { get; set; }
+	public string ServerAdress { get; set; } = string.Empty;
+	public string PromotionAdress { get; set; } = string.Empty;
 	IntervalSystem ISServerAdress = new IntervalSystem(0, 30);
 	IntervalSystem ISRankingUpdate = new IntervalSystem(0, 30);
 	public Dictionary<int, Ranking> LatestRanking = new Dictionary<int, Ranking>();

@@ -12,7 +12,7 @@ public class DataManager {
 	static string saveKey = string.Empty;
 	public static bool Initialized;
 	public static void Initialize() {
-		saveKey = "Game" + Setting.GameID;
+		saveKey = "Game" + Root.GameID;
 		System.Environment.SetEnvironmentVariable("MONO_REFLECTION_SERIALIZER", "yes");
 		Load();
 		if (saveData == null) {

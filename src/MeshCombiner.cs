@@ -31,6 +31,9 @@ public class MeshCombiner : MonoBehaviour {
 		
 		int curline = 0;
 		for(int i=0;i<triangles.Length;i+=3) {
+			lines[curline++] = triangles[i];
+			lines[curline++] = triangles[i+1];
+
 			lines[curline++] = triangles[i+1];
 			lines[curline++] = triangles[i+2];
 			

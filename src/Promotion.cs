@@ -51,6 +51,6 @@ public class Promotion : MonoBehaviour {
 
 
     public void OpenPromotion() {
-        Application.OpenURL(ConnectManager2.Ins.PromotionAdress);
+        Application.OpenURL(HttpQuery.Ins.promosionUrl(ConnectManager2.Ins.PromotionAdress));
     }
 }
