@@ -20,6 +20,7 @@ public class GameTests : Play {
 		Until(() => CanvasManager.Ins.CurrentCanvas == Canvases.TitleCanvas);
 		Assert.InRange(Time.time - shown, 9, 12);
 		Assert.Equal(Application.systemLanguage, Root.Ins.Language);
+		Engine.RunFrame();
 		Assert.Equal(1950, Button("PromotionButton").offsetMin.y);
 		Assert.Equal(1950, Button("GameFeatButton").offsetMin.y);
 	}

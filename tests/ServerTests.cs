@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
@@ -34,6 +35,9 @@ public class ServerTests : Play, IDisposable {
 		Assert.False(AdsManager.Ins.PrOnOff);
 		Assert.Equal("ann", ConnectManager2.Ins.LatestRanking[1].Name);
 		Assert.Equal(12.5f, ConnectManager2.Ins.LatestRanking[1].Score);
+		WWW posted = myWWW.Ins.POST(Setting.Primary_Hall, new Dictionary<string, string> { ["name"] = "ann" });
+		Until(() => posted.isDone);
+		Assert.Contains("<serveradress>", posted.text);
 	}
 
 	[Fact]

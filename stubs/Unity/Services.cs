@@ -62,7 +62,6 @@ namespace UnityEngine {
 		public static string GetString(string key) => Values.TryGetValue(key, out string value) ? value : string.Empty;
 		public static void SetString(string key, string value) => Values[key] = value;
 		public static void Save() => File.WriteAllText(path, JsonSerializer.Serialize(Values));
-		public static void DeleteAll() => Values.Clear();
 	}
 
 	public class WWWForm {
