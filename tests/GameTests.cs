@@ -6,10 +6,6 @@ using Xunit;
 
 /// <summary>The jobs through the example's scene, with no server.</summary>
 public class GameTests : Play {
-	static RectTransform Button(string name) {
-		return (RectTransform)CanvasManager.Ins.CurrentCanvasObject.transform.FindDeep(name).transform;
-	}
-
 	[Fact]
 	public void StartMakesThePlayerAndShowsFirstConnectThenTheTitle() {
 		Start(10);

@@ -63,6 +63,10 @@ public abstract class Play {
 		return CanvasManager.Ins.CurrentCanvasObject.transform.FindDeep(name).GetComponent<Text>().text;
 	}
 
+	protected static RectTransform Button(string name) {
+		return (RectTransform)CanvasManager.Ins.CurrentCanvasObject.transform.FindDeep(name).transform;
+	}
+
 	protected static string Message => MessageManager.Ins.MessageText.text;
 
 	protected static string Output(Action run) {

@@ -103,7 +103,7 @@ public class ServerTests : Play, IDisposable {
 		Serve();
 		Start(10);
 		Press("wait 0", Canvases.TitleCanvas);
-		RectTransform button = (RectTransform)CanvasManager.Ins.CurrentCanvasObject.transform.FindDeep("PromotionButton").transform;
+		RectTransform button = Button("PromotionButton");
 		Until(() => Math.Abs(button.offsetMin.x + 150) < 1 && button.offsetMin.y == -50);
 		Assert.Contains("OpenURL " + root + "promotion?PlatForm=android&GameID=002&Lang=en", Output(() => Press("promo", Canvases.TitleCanvas)));
 	}
