@@ -95,8 +95,9 @@ public class MainSceneManager : SingletonMonoBehaviour<MainSceneManager> {
     }
     public void SetPos()
     {
-        // Lift per frame is power times fatigue; 0 is the surface ceiling.
-        ManPosY += power * Fatigue;
+        // Lift per 1/60 second is power times fatigue, whatever the frame rate; 0 is the surface
+        // ceiling.
+        ManPosY += power * Fatigue * Time.deltaTime * 60;
         if (ManPosY > 0)
         {
             ManPosY = 0;
