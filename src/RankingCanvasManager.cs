@@ -52,7 +52,7 @@ public class RankingCanvasManager : MonoBehaviour
                 else
                 {
 
-                    text = line.ToString() + "| " + item.Key.ToString("0") + "sec" + "\t"
+                    text = line.ToString() + "| Rank " + item.Key.ToString("0") + "\t"
                     + item.Value.Score.ToString("0.00") + "sec" + "\t"
                     + item.Value.Name;
 
@@ -165,11 +165,13 @@ public class RankingCanvasManager : MonoBehaviour
 	}
 
     /// <summary>
-    /// Picks a pack whose key lies in [curLine, curLine+15); with several matches the last one
-    /// enumerated wins, and with none the text stays as is.
+    /// Picks a pack whose key lies in [curLine, curLine+15), curLine being at least 16 so that the
+    /// top lines take the first pack, keyed at 30; with several matches the last one enumerated
+    /// wins.
     /// </summary>
     public void setTextPack(int curLine)
     {
+        curLine = Math.Max(curLine, offset + 1);
         foreach (var item in Pack20)
         {
             if (item.Key >= curLine && item.Key < (curLine + offset))

@@ -50,6 +50,18 @@ public class GameTests : Play {
 		Assert.True(game.ManPosY > -0.5f * game.Score + 0.5f);
 		Assert.Equal(game.power * 1500, GameObject.Find("Spray").GetComponent<ParticleSystem>().emissionRate);
 		Assert.Equal(GameObject.Find("CameraPos").transform.position.x, GameObject.Find("Camera").transform.position.x, 3);
+		float Lifted(float speed) {
+			Root.Ins.speed = speed;
+			Engine.RunFrame();
+			game.ManPosY = -1;
+			game.power = 1;
+			game.Fatigue = 0.008f;
+			for (int frame = 0; frame < 60 / speed; frame++) {
+				Engine.RunFrame();
+			}
+			return game.ManPosY;
+		}
+		Assert.InRange(Lifted(2) - Lifted(1), -0.01f, 0.01f);
 
 		Until(() => CanvasManager.Ins.CurrentCanvas == Canvases.ResultCanvas);
 		Assert.True(Root.Ins.Pouse);
@@ -77,12 +89,15 @@ public class GameTests : Play {
 		Assert.Equal("Rank 59", Text("RankText"));
 		Press("canvas RankingCanvas", Canvases.RankingCanvas);
 		Until(() => CanvasManager.Ins.CurrentCanvasObject.GetComponent<RankingCanvasManager>().Initialized);
-		Assert.Contains("0| 1sec\t99.00sec\tp1\n", Text("RankingText"));
+		Assert.Contains("0| Rank 1\t99.00sec\tp1\n", Text("RankingText"));
 		Assert.DoesNotContain("p60", Text("RankingText"));
 		Press("scroll 0", Canvases.RankingCanvas);
 		Engine.RunFrame();
-		Assert.Contains("59| 60sec\t1.00sec\tp60\n", Text("RankingText"));
+		Assert.Contains("59| Rank 60\t1.00sec\tp60\n", Text("RankingText"));
 		Assert.DoesNotContain("p1\n", Text("RankingText"));
+		Press("scroll 1", Canvases.RankingCanvas);
+		Engine.RunFrame();
+		Assert.Contains("0| Rank 1\t99.00sec\tp1\n", Text("RankingText"));
 	}
 
 	[Fact]
