@@ -24,11 +24,11 @@ public class HttpQuery : SingletonMonoBehaviour<HttpQuery> {
 		string lang = Root.Ins.Language == SystemLanguage.Japanese ? "jp" : "en";
 		string promotionUrl = string.Empty;
 		if (Application.platform == RuntimePlatform.IPhonePlayer) {
-			promotionUrl = promotionUrlBase = promotionUrlBase + "PlatForm=ios&GameID="+"002&Lang="+lang;
+			promotionUrl = promotionUrlBase + "PlatForm=ios&GameID="+Root.GameID+"&Lang="+lang;
 		} else if (Application.platform == RuntimePlatform.Android) {
-			promotionUrl = promotionUrlBase = promotionUrlBase + "PlatForm=android&GameID="+"002&Lang="+lang;
+			promotionUrl = promotionUrlBase + "PlatForm=android&GameID="+Root.GameID+"&Lang="+lang;
 		} else {
-			promotionUrl = promotionUrlBase = promotionUrlBase + "PlatForm=android&GameID="+"002&Lang="+lang;
+			promotionUrl = promotionUrlBase + "PlatForm=android&GameID="+Root.GameID+"&Lang="+lang;
 		}
 		return promotionUrl;
 	}
