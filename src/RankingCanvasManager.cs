@@ -75,9 +75,9 @@ public class RankingCanvasManager : MonoBehaviour
                 RankingText.text = "Could not get data.";
             }
             // Height is set to the text's preferred height so the scroll area fits the message.
-            float RightX = RankingText.rectTransform.sizeDelta.x;
-            float w = RankingText.preferredHeight;
-            RankingText.rectTransform.sizeDelta = new Vector2(RightX, w);
+            float sizeX = RankingText.rectTransform.sizeDelta.x;
+            float preferredHeight = RankingText.preferredHeight;
+            RankingText.rectTransform.sizeDelta = new Vector2(sizeX, preferredHeight);
             // A value of 1 puts the scrollbar at the top.
             scrollBar.value = 1;
             Initialized = true;
@@ -103,7 +103,7 @@ public class RankingCanvasManager : MonoBehaviour
         {
             adjustmentCount++;
             // Progress percent, e.g. 10 of 40 lines gives 25.
-            adjustmentPercent = (int)(((float)adjustmentCount / (float)line) * 100f);
+            adjustmentPercent = (int)(((float)adjustmentCount / line) * 100f);
             //1フレーム何行か
             if(j % 20 ==0 )
                 yield return 0;
@@ -150,17 +150,17 @@ public class RankingCanvasManager : MonoBehaviour
             firstSeScrollPos = true;
         }
         // Maps scrollbar position to a line: value 1 is line 0, value 0 is the last line.
-        float curerntLine = (AllText.Count) * (1-scrollBar.value) ;
+        float currentLine = (AllText.Count) * (1-scrollBar.value) ;
 
         // A new pack is only picked once the view leaves the current one, to avoid resetting the
         // text every frame.
-        if (curerntLine > currentPackKey)
+        if (currentLine > currentPackKey)
         {
-            setTextPack((int)curerntLine);
+            setTextPack((int)currentLine);
         }
-        else if (curerntLine < currentPackKey - offset)
+        else if (currentLine < currentPackKey - offset)
         {
-            setTextPack((int)curerntLine);
+            setTextPack((int)currentLine);
         }
 	}
 
