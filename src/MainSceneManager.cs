@@ -53,35 +53,35 @@ public class MainSceneManager : SingletonMonoBehaviour<MainSceneManager> {
                 ResultLoaded = true;
             }
 
-            float FatigueDecrease;
+            float DecreasedFatigue;
             // Decay slows in steps as fatigue falls, so lift shrinks quickly early on and slowly
             // later.
             if (Fatigue > 0.1f)
             {
-                FatigueDecrease = Mathf.Lerp(Fatigue, 0, 0.15f * Time.deltaTime);
+                DecreasedFatigue = Mathf.Lerp(Fatigue, 0, 0.15f * Time.deltaTime);
             }
             else if (Fatigue > 0.05f)
             {
-                FatigueDecrease = Mathf.Lerp(Fatigue, 0, 0.11f * Time.deltaTime);
+                DecreasedFatigue = Mathf.Lerp(Fatigue, 0, 0.11f * Time.deltaTime);
             }
             else if (Fatigue > 0.04f)
             {
-                FatigueDecrease = Mathf.Lerp(Fatigue, 0, 0.09f * Time.deltaTime);
+                DecreasedFatigue = Mathf.Lerp(Fatigue, 0, 0.09f * Time.deltaTime);
             }
             else if (Fatigue > 0.03f)
             {
-                FatigueDecrease = Mathf.Lerp(Fatigue, 0, 0.07f * Time.deltaTime);
+                DecreasedFatigue = Mathf.Lerp(Fatigue, 0, 0.07f * Time.deltaTime);
             }
             else if (Fatigue > 0.02f)
             {
-                FatigueDecrease = Mathf.Lerp(Fatigue, 0, 0.05f * Time.deltaTime);
+                DecreasedFatigue = Mathf.Lerp(Fatigue, 0, 0.05f * Time.deltaTime);
             }
             else
             {
                 // Below 0.02 the value drops to 0 and is then raised to the 0.008 floor.
-                FatigueDecrease = 0;
+                DecreasedFatigue = 0;
             }
-            Fatigue = FatigueDecrease;
+            Fatigue = DecreasedFatigue;
             if (Fatigue < 0.008f)
                 Fatigue = 0.008f;
             SetPos();
