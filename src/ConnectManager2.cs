@@ -168,7 +168,7 @@ public class ConnectManager2 : SingletonMonoBehaviour<ConnectManager2> {
 			if (ss.Count() < 2) continue;
 			string key = ss[0];
 			int value = 0;
-			if (int.TryParse(ss[1], out value) && AdsManager. Ins.ISrate.ContainsKey(key)) {
+			if (int.TryParse(ss[1], out value) && AdsManager.Ins.ISrate.ContainsKey(key)) {
 				AdsManager.Ins.ISrate[key] = value;
 			} else if (key == "PR") {
 				if (ss[1] == "1") {

@@ -23,7 +23,6 @@ public class MeshCombiner : MonoBehaviour {
 		transform.GetComponent<MeshFilter>().mesh.CombineMeshes(combine);
 		transform.gameObject.SetActive(true);
 		transform.gameObject.renderer.material = targetMaterial;
-		MeshFilter filter = transform.GetComponent<MeshFilter>();
 	}
 	
 	public int[] MakeIndices(int[] triangles) {

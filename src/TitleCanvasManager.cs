@@ -9,7 +9,7 @@ public class TitleCanvasManager : MonoBehaviour
     {
         toggleLanguage = transform.FindDeep("ToggleLanguage").GetComponent<Toggle>();
         // The toggle is on for English, so any language other than Japanese shows on.
-        toggleLanguage.isOn = Root.Ins.Language != SystemLanguage.Japanese ? true : false;
+        toggleLanguage.isOn = Root.Ins.Language != SystemLanguage.Japanese;
     }
 
     // Update is called once per frame
